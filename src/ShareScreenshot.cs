@@ -1,0 +1,33 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ShareScreenshot{
+
+	public static void share(){
+		
+		// The capture is written to persistentDataPath, the same folder the path below points at.
+		// It may not be finished within this frame, so the shared file can be missing or stale.
+		Application.CaptureScreenshot("Screenshot.jpg");
+
+		string screenShotUrl = Application.persistentDataPath + "/Screenshot.jpg";
+		Debug.Log(screenShotUrl);
+
+		AndroidJavaClass imageClass = new AndroidJavaClass("android.net.Uri");
+		AndroidJavaObject imageObject = imageClass.CallStatic<AndroidJavaObject>("parse","file://" + screenShotUrl);
+		
+		AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
+		AndroidJavaObject shareIntent = new AndroidJavaObject("android.content.Intent");
+		
+		shareIntent.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
+		// A wildcard image type lets every image-accepting app appear as a share target.
+		shareIntent.Call<AndroidJavaObject>("setType", "image/*");
+		shareIntent.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), imageObject);
+		shareIntent.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "SUBJECT");
+		shareIntent.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "This is my text to send.");
+		shareIntent.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TITLE"), "Title");
+		
+		AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject currentActivity = player.GetStatic<AndroidJavaObject>("currentActivity");
+		currentActivity.Call("startActivity", shareIntent);
+	}
+}
