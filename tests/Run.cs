@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One run of the Player as a user starts it, on a PlayerPrefs folder of its own; its log (sounds,
+/// ads, addresses opened, Debug.Log) is kept. The game keeps state in statics, so each start
+/// begins from them as a new process would.
+/// </summary>
+public sealed class Run : IDisposable
+{
+	private readonly TextWriter console = Console.Out;
+	private readonly StringWriter output = new StringWriter();
+	public readonly string dataPath = Directory.CreateTempSubdirectory("pipes-test").FullName;
+	private Player.Game game;
+	public string screen;
+
+	public Run(params (string key, object value)[] savedPrefs)
+	{
+		Environment.SetEnvironmentVariable(UnityEngine.Application.DATA_PATH_SETTING, dataPath);
+		Console.SetOut(output);
+		resetStatics();
+		foreach (var (key, value) in savedPrefs) {
+			if (value is int i) PlayerPrefs.SetInt(key, i); else PlayerPrefs.SetString(key, (string)value);
+		}
+		if (savedPrefs.Length > 0) PlayerPrefs.Save();
+		start();
+	}
+
+	/// <summary>
+	/// A new start of the program on the same saved data.
+	/// </summary>
+	public string start()
+	{
+		resetStatics();
+		game = new Player.Game();
+		return screen = game.start();
+	}
+
+	public string run(params string[] commands)
+	{
+		foreach (string command in commands) screen = game.run(command);
+		return screen;
+	}
+
+	/// <summary>
+	/// What was printed since the last call.
+	/// </summary>
+	public string log()
+	{
+		string text = output.ToString();
+		output.GetStringBuilder().Clear();
+		return text;
+	}
+
+	private static void resetStatics()
+	{
+		foreach (Assembly assembly in new[] { typeof(Settings).Assembly, typeof(Engine).Assembly }) {
+			foreach (Type t in assembly.GetTypes()) {
+				if (t.ContainsGenericParameters) continue;
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+				}
+				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+			}
+		}
+	}
+
+	public void Dispose()
+	{
+		Console.SetOut(console);
+		Directory.Delete(dataPath, true);
+	}
+}
