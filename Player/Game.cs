@@ -79,7 +79,7 @@ namespace Player
 				if (tm != null) sb.Append(" \"" + tm.text.Replace("\n", "\\n") + "\"");
 				float z = go.transform.rotation.zAngle;
 				if (z != 0) sb.Append(" rot " + z.ToString(CultureInfo.InvariantCulture));
-				sb.Append(string.Format(CultureInfo.InvariantCulture, " at {0:0.##} {1:0.##}\n", p.x, p.y));
+				sb.Append(string.Format(CultureInfo.InvariantCulture, " at {0:0.##} {1:0.##}\n", Math.Round(p.x, 2) + 0.0, Math.Round(p.y, 2) + 0.0));
 			}
 			return sb.ToString();
 		}

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
 
@@ -48,6 +50,23 @@ public sealed class Run : IDisposable
 	}
 
 	/// <summary>
+	/// The screen lines that hold fragment.
+	/// </summary>
+	public string[] lines(string fragment)
+	{
+		return screen.Split('\n').Where(l => l.Contains(fragment)).ToArray();
+	}
+
+	/// <summary>
+	/// "X Y" of the first object on the screen whose line holds fragment, for a tap.
+	/// </summary>
+	public string at(string fragment)
+	{
+		string line = lines(fragment).First();
+		return line.Substring(line.LastIndexOf(" at ") + 4);
+	}
+
+	/// <summary>
 	/// What was printed since the last call.
 	/// </summary>
 	public string log()
@@ -65,7 +84,13 @@ public sealed class Run : IDisposable
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 				}
-				if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+				if (t.TypeInitializer == null) continue;
+				// Reflection runs a static constructor only once; a call emitted for it runs it again.
+				var rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, t.Module, true);
+				ILGenerator il = rerun.GetILGenerator();
+				il.Emit(OpCodes.Call, t.TypeInitializer);
+				il.Emit(OpCodes.Ret);
+				rerun.Invoke(null, null);
 			}
 		}
 	}

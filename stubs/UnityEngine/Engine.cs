@@ -30,9 +30,13 @@ namespace UnityEngine
 		public static bool isQuitRequested { get { return quitRequested; } }
 
 		/// <summary>
-		/// Nothing is waiting: no coroutine runs and no scene load is pending.
+		/// Nothing is waiting: no coroutine runs, no scene load is pending and every behaviour has
+		/// started.
 		/// </summary>
-		public static bool settled { get { return pendingLevel == null && routines.Count == 0; } }
+		public static bool settled
+		{
+			get { return pendingLevel == null && routines.Count == 0 && liveBehaviours().All(mb => mb.started); }
+		}
 
 		/// <summary>
 		/// Builds scene index at once: every object not kept by DontDestroyOnLoad goes, then Awake
@@ -176,7 +180,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Runs frames until animations, downloads and scene loads are over (at most maxSeconds of
-		/// real time), and one more so that what a load built has started.
+		/// real time).
 		/// </summary>
 		public static void settle(double maxSeconds = 15)
 		{
