@@ -232,9 +232,9 @@ public class GameParams
 		// writes both keys. An unknown pack writes nothing.
 		if (currentPack == 5) {
 			currentLevel5 ++;
-			// Reaching Count - 1 wraps back to 1. With 102 strings, level 100 goes to 1 instead of
-			// 101, so current stays within 1..Count-2.
-			if (currentLevel5 >= GameFactory.gameStrings5x5.Count - 1) {
+			// Going past the last level, Count - 1, wraps back to 1, so current stays within
+			// 1..Count-1.
+			if (currentLevel5 > GameFactory.gameStrings5x5.Count - 1) {
 				currentLevel5 = 1;
 			}
 			// The furthest level only ever grows; wrapping to 1 leaves it untouched.
@@ -247,7 +247,7 @@ public class GameParams
 		}
 		else if (currentPack == 6) {
 			currentLevel6 ++;
-			if (currentLevel6 >= GameFactory.gameStrings6x6.Count - 1) {
+			if (currentLevel6 > GameFactory.gameStrings6x6.Count - 1) {
 				currentLevel6 = 1;
 			}
 			if (passedLevel6 < currentLevel6) {
@@ -259,7 +259,7 @@ public class GameParams
 		}
 		else if (currentPack == 7) {
 			currentLevel7 ++;
-			if (currentLevel7 >= GameFactory.gameStrings7x7.Count - 1) {
+			if (currentLevel7 > GameFactory.gameStrings7x7.Count - 1) {
 				currentLevel7 = 1;
 			}
 			if (passedLevel7 < currentLevel7) {
@@ -271,7 +271,7 @@ public class GameParams
 		}
 		else if (currentPack == 8) {
 			currentLevel8 ++;
-			if (currentLevel8 >= GameFactory.gameStrings8x8.Count - 1) {
+			if (currentLevel8 > GameFactory.gameStrings8x8.Count - 1) {
 				currentLevel8 = 1;
 			}
 			if (passedLevel8 < currentLevel8) {
@@ -283,7 +283,7 @@ public class GameParams
 		}
 		else if (currentPack == 9) {
 			currentLevel9 ++;
-			if (currentLevel9 >= GameFactory.gameStrings9x9.Count - 1) {
+			if (currentLevel9 > GameFactory.gameStrings9x9.Count - 1) {
 				currentLevel9 = 1;
 			}
 			if (passedLevel9 < currentLevel9) {
@@ -319,9 +319,9 @@ public class GameParams
 		// instead of an increment.
 		if (currentPack == 5) {
 			currentLevel5 = level;
-			// A chosen level of Count - 1 or more is replaced by 1 rather than clamped to the last
-			// level.
-			if (currentLevel5 >= GameFactory.gameStrings5x5.Count - 1) {
+			// A chosen level past the last one, Count - 1, is replaced by 1 rather than clamped to
+			// the last level.
+			if (currentLevel5 > GameFactory.gameStrings5x5.Count - 1) {
 				currentLevel5 = 1;
 			}
 			if (passedLevel5 < currentLevel5) {
@@ -333,7 +333,7 @@ public class GameParams
 		}
 		else if (currentPack == 6) {
 			currentLevel6 = level;
-			if (currentLevel6 >= GameFactory.gameStrings6x6.Count - 1) {
+			if (currentLevel6 > GameFactory.gameStrings6x6.Count - 1) {
 				currentLevel6 = 1;
 			}
 			if (passedLevel6 < currentLevel6) {
@@ -345,7 +345,7 @@ public class GameParams
 		}
 		else if (currentPack == 7) {
 			currentLevel7 = level;
-			if (currentLevel7 >= GameFactory.gameStrings7x7.Count - 1) {
+			if (currentLevel7 > GameFactory.gameStrings7x7.Count - 1) {
 				currentLevel7 = 1;
 			}
 			if (passedLevel7 < currentLevel7) {
@@ -357,7 +357,7 @@ public class GameParams
 		}
 		else if (currentPack == 8) {
 			currentLevel8 = level;
-			if (currentLevel8 >= GameFactory.gameStrings8x8.Count - 1) {
+			if (currentLevel8 > GameFactory.gameStrings8x8.Count - 1) {
 				currentLevel8 = 1;
 			}
 			if (passedLevel8 < currentLevel8) {
@@ -369,7 +369,7 @@ public class GameParams
 		}
 		else if (currentPack == 9) {
 			currentLevel9 = level;
-			if (currentLevel9 >= GameFactory.gameStrings9x9.Count - 1) {
+			if (currentLevel9 > GameFactory.gameStrings9x9.Count - 1) {
 				currentLevel9 = 1;
 			}
 			if (passedLevel9 < currentLevel9) {
