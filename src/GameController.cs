@@ -318,7 +318,7 @@ public class GameController : MonoBehaviour
     void onFacebookClick()
     {
         Settings.playSound(takeScreenshotSound);
-        ShareScreenshot.share();
+        StartCoroutine(TakeSSAndShare());
     }
 
     void onHomeClick()

@@ -67,6 +67,19 @@ public sealed class Run : IDisposable
 	}
 
 	/// <summary>
+	/// Taps the tiles of the game scene as the solver says for level.
+	/// </summary>
+	public string solve(string level)
+	{
+		string[] tiles = lines("tile(Clone)").Select(l => l.Substring(l.LastIndexOf(" at ") + 4)).ToArray();
+		int[] taps = Solver.taps(level);
+		for (int k = 0; k < taps.Length; k++) {
+			for (int n = 0; n < taps[k]; n++) run("tap " + tiles[k]);
+		}
+		return screen;
+	}
+
+	/// <summary>
 	/// What was printed since the last call.
 	/// </summary>
 	public string log()
