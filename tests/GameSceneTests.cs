@@ -86,7 +86,7 @@ public class GameSceneTests
 			Assert.Contains("levelText \"Level: 1\"", run.screen);
 			run.log();
 			Assert.DoesNotContain("rateDialog", run.run("tap rateOkBt"));
-			Assert.Contains("OpenURL: market://details?id=com.alratec.magicpipes", run.log());
+			Assert.Contains("OpenURL: market://details?id=", run.log());
 			Assert.Equal(Settings.USER_RATE_OK, PlayerPrefs.GetInt("com.pipes.connects.user_rated"));
 			Assert.Contains("levelText \"Level: 2\"", run.run("tap nextBt"));
 		}

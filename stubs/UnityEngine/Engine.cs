@@ -180,16 +180,16 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Runs frames until animations, downloads and scene loads are over (at most maxSeconds of
-		/// real time).
+		/// real time). One frame more lets a behaviour that updated before a change see it.
 		/// </summary>
 		public static void settle(double maxSeconds = 15)
 		{
 			DateTime end = DateTime.Now.AddSeconds(maxSeconds);
 			frame();
-			while (!settled && DateTime.Now < end) {
-				if (routines.All(r => r.routine.Current is WWW)) System.Threading.Thread.Sleep(1);
+			do {
+				if (routines.Count > 0 && routines.All(r => r.routine.Current is WWW)) System.Threading.Thread.Sleep(1);
 				frame();
-			}
+			} while (!settled && DateTime.Now < end);
 		}
 	}
 
