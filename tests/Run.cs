@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Reflection.Emit;
 using UnityEngine;
@@ -11,19 +13,27 @@ using Xunit;
 /// <summary>
 /// One run of the Player as a user starts it, on a PlayerPrefs folder of its own; its log (sounds,
 /// ads, addresses opened, Debug.Log) is kept. The game keeps state in statics, so each start
-/// begins from them as a new process would.
+/// begins from them as a new process would. Unless a test sets http_proxy, the game's downloads go
+/// to a closed port on this machine: no promotion server.
 /// </summary>
 public sealed class Run : IDisposable
 {
 	private readonly TextWriter console = Console.Out;
 	private readonly StringWriter output = new StringWriter();
 	public readonly string dataPath = Directory.CreateTempSubdirectory("pipes-test").FullName;
+	private readonly bool ownProxy = Environment.GetEnvironmentVariable("http_proxy") == null;
 	private Player.Game game;
 	public string screen;
 
 	public Run(params (string key, object value)[] savedPrefs)
 	{
 		Environment.SetEnvironmentVariable(UnityEngine.Application.DATA_PATH_SETTING, dataPath);
+		if (ownProxy) {
+			var closed = new TcpListener(IPAddress.Loopback, 0);
+			closed.Start();
+			Environment.SetEnvironmentVariable("http_proxy", "http://" + closed.LocalEndpoint);
+			closed.Stop();
+		}
 		Console.SetOut(output);
 		resetStatics();
 		foreach (var (key, value) in savedPrefs) {
@@ -111,6 +121,7 @@ public sealed class Run : IDisposable
 	public void Dispose()
 	{
 		Console.SetOut(console);
+		if (ownProxy) Environment.SetEnvironmentVariable("http_proxy", null);
 		Directory.Delete(dataPath, true);
 	}
 }

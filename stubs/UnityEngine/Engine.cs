@@ -64,22 +64,22 @@ namespace UnityEngine
 		/// </summary>
 		public static GameObject prefab(GameObject go)
 		{
-			foreach (Transform t in go.GetComponentsInTree()) objects.Remove(t.gameObject);
+			foreach (Transform t in go.tree()) objects.Remove(t.gameObject);
 			return go;
 		}
 
-		private static IEnumerable<Transform> GetComponentsInTree(this GameObject go)
+		private static IEnumerable<Transform> tree(this GameObject go)
 		{
 			yield return go.transform;
 			foreach (Transform child in go.transform.children.ToArray()) {
-				foreach (Transform t in child.gameObject.GetComponentsInTree()) yield return t;
+				foreach (Transform t in child.gameObject.tree()) yield return t;
 			}
 		}
 
 		internal static void awake(GameObject go)
 		{
 			if (building || !objects.Contains(go)) return;
-			foreach (Transform t in go.GetComponentsInTree()) {
+			foreach (Transform t in go.tree()) {
 				if (!t.gameObject.activeInHierarchy) continue;
 				foreach (MonoBehaviour mb in t.gameObject.GetComponents<MonoBehaviour>()) {
 					if (mb.awoken || mb.destroyed) continue;
@@ -109,7 +109,7 @@ namespace UnityEngine
 		internal static void destroy(Object obj)
 		{
 			if (obj is GameObject go) {
-				foreach (Transform t in go.GetComponentsInTree().ToArray()) {
+				foreach (Transform t in go.tree().ToArray()) {
 					t.gameObject.destroyed = true;
 					foreach (Component c in t.gameObject.components) c.destroyed = true;
 					objects.Remove(t.gameObject);
@@ -234,6 +234,7 @@ namespace UnityEngine
 		private static bool down, up, escape;
 		public static Vector3 mousePosition { get; private set; }
 
+		// The host's side: the Player gives each event to one frame.
 		public static void press(Vector3 screenPosition) { down = true; mousePosition = screenPosition; }
 		public static void release(Vector3 screenPosition) { up = true; mousePosition = screenPosition; }
 		public static void pressEscape() { escape = true; }

@@ -30,8 +30,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name; }
 
-		public static Object Instantiate(Object original) { return Engine.instantiate((GameObject)original); }
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			GameObject copy = Engine.instantiate((GameObject)original);
@@ -282,14 +280,14 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextureFormat { RGB24, RGBA32 }
+	public enum TextureFormat { RGB24 }
 
 	/// <summary>
-	/// Pixels in memory; the renderer draws nothing, so what is read from the screen is blank.
+	/// RGB pixels in memory; the renderer draws nothing, so what is read from the screen is blank.
 	/// </summary>
 	public class Texture2D : Object
 	{
-		private readonly int channels;
+		private const int channels = 3;
 		private readonly byte[] pixels;
 		public int width { get; private set; }
 		public int height { get; private set; }
@@ -298,7 +296,6 @@ namespace UnityEngine
 		{
 			this.width = width;
 			this.height = height;
-			channels = format == TextureFormat.RGB24 ? 3 : 4;
 			pixels = new byte[width * height * channels];
 		}
 
@@ -316,7 +313,7 @@ namespace UnityEngine
 		public byte[] EncodeToPNG()
 		{
 			var stream = new System.IO.MemoryStream();
-			new ImageWriter().WritePng(pixels, width, height, channels == 3 ? ColorComponents.RedGreenBlue : ColorComponents.RedGreenBlueAlpha, stream);
+			new ImageWriter().WritePng(pixels, width, height, ColorComponents.RedGreenBlue, stream);
 			return stream.ToArray();
 		}
 	}

@@ -92,8 +92,7 @@ namespace UnityEngine
 		}
 
 		public byte[] bytes { get { return download.Result; } }
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
-		public string data { get { return text; } }
+		public string data { get { return Encoding.UTF8.GetString(bytes); } }
 		public AssetBundle assetBundle { get { return new AssetBundle(bytes); } }
 
 		public void Dispose() { }
@@ -137,7 +136,7 @@ namespace UnityEngine
 	/// The device's Java bridge. Only currentActivity.getPackageName() is modelled, and it answers
 	/// this stand-in's own fixed package name; other calls do nothing.
 	/// </summary>
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		public const string PACKAGE_NAME = "org.standin.engine";
 		protected readonly string className;
@@ -161,8 +160,6 @@ namespace UnityEngine
 		}
 
 		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-
-		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
