@@ -74,7 +74,9 @@ namespace UnityEngine
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
 			string key = version + " " + url;
-			if (cache.TryGetValue(key, out byte[] bytes)) return new WWW(Task.FromResult(bytes));
+			byte[] bytes;
+			lock (cache) cache.TryGetValue(key, out bytes);
+			if (bytes != null) return new WWW(Task.FromResult(bytes));
 			var www = new WWW(url);
 			www.download.ContinueWith(t => { lock (cache) cache[key] = t.Result; }, TaskContinuationOptions.OnlyOnRanToCompletion);
 			return www;
