@@ -16,7 +16,7 @@ public class GameSceneTests
 
 	private static string level5x5(int level) { return GameFactory.gameStrings5x5[level]; }
 
-	private static string tile(Run run, int k) { return "tap " + run.lines("tile(Clone)")[k].Split(" at ")[1]; }
+	private static string tile(Run run, int k) { return "tap " + run.positions("tile(Clone)")[k]; }
 
 	[Fact]
 	public void boardShowsTheLevelAndWaterFlowsOnlyWhereOpeningsMeet()

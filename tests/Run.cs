@@ -20,7 +20,7 @@ public sealed class Run : IDisposable
 {
 	private readonly TextWriter console = Console.Out;
 	private readonly StringWriter output = new StringWriter();
-	public readonly string dataPath = Directory.CreateTempSubdirectory("pipes-test").FullName;
+	private readonly string dataPath = Directory.CreateTempSubdirectory("pipes-test").FullName;
 	private readonly bool ownProxy = Environment.GetEnvironmentVariable("http_proxy") == null;
 	private Player.Game game;
 	public string screen;
@@ -68,20 +68,21 @@ public sealed class Run : IDisposable
 	}
 
 	/// <summary>
-	/// "X Y" of the first object on the screen whose line holds fragment, for a tap.
+	/// "X Y" of each object on the screen whose line holds fragment, for a tap.
 	/// </summary>
-	public string at(string fragment)
+	public string[] positions(string fragment)
 	{
-		string line = lines(fragment).First();
-		return line.Substring(line.LastIndexOf(" at ") + 4);
+		return lines(fragment).Select(l => l.Substring(l.LastIndexOf(" at ") + 4)).ToArray();
 	}
+
+	public string at(string fragment) { return positions(fragment).First(); }
 
 	/// <summary>
 	/// Taps the tiles of the game scene as the solver says for level.
 	/// </summary>
 	public string solve(string level)
 	{
-		string[] tiles = lines("tile(Clone)").Select(l => l.Substring(l.LastIndexOf(" at ") + 4)).ToArray();
+		string[] tiles = positions("tile(Clone)");
 		int[] taps = Solver.taps(level);
 		for (int k = 0; k < taps.Length; k++) {
 			for (int n = 0; n < taps[k]; n++) run("tap " + tiles[k]);

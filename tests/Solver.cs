@@ -15,7 +15,7 @@ public static class Solver
 		GameModel model = GameFactory.initGameModelFromString(level);
 		TileModel[] tiles = model.tileModels.Cast<TileModel>().ToArray();
 		int[] start = tiles.Select(t => t.direction).ToArray();
-		Assert(search(model, tiles, 0));
+		Xunit.Assert.True(search(model, tiles, 0), "no solution");
 		return tiles.Select((t, k) => {
 			var turned = new TileModel(t.type, start[k], 0);
 			int n = 0;
@@ -23,8 +23,6 @@ public static class Solver
 			return n;
 		}).ToArray();
 	}
-
-	private static void Assert(bool solved) { Xunit.Assert.True(solved, "no solution"); }
 
 	private static bool opensTo(TileModel a, int i, int j)
 	{
