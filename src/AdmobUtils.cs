@@ -89,6 +89,7 @@ public class AdmobUtils
   // Initialize an InterstitialAd.
   public static void loadInterstitial()
   {
+      if (interstitial != null) interstitial.Destroy();
       interstitial = new InterstitialAd("YOUR_INTERSTITIAL_AD_UNIT_ID");
     
       // Create an empty ad request.

@@ -108,6 +108,7 @@ public class ChooseLevelController : MonoBehaviour
 
     if (Input.GetMouseButtonDown(0))
     {
+      selectedObj = null;
       Vector3 v3 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
       RaycastHit2D[] hit = Physics2D.RaycastAll((Vector2)v3, Vector2.zero);
 

@@ -44,6 +44,7 @@ public class CrossPromotionController : MonoBehaviour
   {
     if (Input.GetMouseButtonDown(0))
     {
+      selectedObj = null;
       Vector3 v3 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
       RaycastHit2D[] hit = Physics2D.RaycastAll((Vector2)v3, Vector2.zero);
 
@@ -241,5 +242,6 @@ public class CrossPromotionController : MonoBehaviour
     } else {
       Debug.Log ("WWW Error: "+ www.error);
     }    
+    www.Dispose();
   }
 }

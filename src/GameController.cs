@@ -135,6 +135,7 @@ public class GameController : MonoBehaviour
         // turning.
         if (Input.GetMouseButtonDown(0))
         {
+            selectedObj = null;
             Vector3 position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             RaycastHit2D[] hits = Physics2D.RaycastAll(position, Vector2.zero);
             foreach (RaycastHit2D hit2D in hits)

@@ -132,6 +132,7 @@ public class MenuController : MonoBehaviour {
 				Application.Quit();
 			}
 		} else if (Input.GetMouseButtonDown(0)) {
+			selectedObj = null;
 			Vector3 mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			RaycastHit2D[] hit2ds = Physics2D.RaycastAll(mousePosition, Vector2.zero);
 			foreach (RaycastHit2D hit in hit2ds) {
@@ -557,9 +558,11 @@ public class MenuController : MonoBehaviour {
 	void LoginShareCallback(FBResult result) {
 		if (result.Error != null) {
 			lastResponse = "Error Response:\n" + result.Error;
+			ToastFailed("Facebook login\nfailed!");
 		}
 		else if (!FB.IsLoggedIn) {
 			lastResponse = result.Text;
+			ToastFailed("Facebook login\nfailed!");
 		}
 		else {
 			lastResponse = result.Text;

@@ -1,15 +1,19 @@
+using System.Collections;
 using UnityEngine;
 
 [System.Serializable]
 public class ShareScreenshot{
 
-	public static void share(){
+	public static IEnumerator share(){
 		
 		// The capture is written to persistentDataPath, the same folder the path below points at.
-		// It may not be finished within this frame, so the shared file can be missing or stale.
+		// It may not be finished within this frame, so the old file is removed first and the share
+		// waits for the new one.
+		System.IO.File.Delete(Application.persistentDataPath + "/Screenshot.jpg");
 		Application.CaptureScreenshot("Screenshot.jpg");
 
 		string screenShotUrl = Application.persistentDataPath + "/Screenshot.jpg";
+		while (!System.IO.File.Exists(screenShotUrl)) yield return null;
 		Debug.Log(screenShotUrl);
 
 		AndroidJavaClass imageClass = new AndroidJavaClass("android.net.Uri");

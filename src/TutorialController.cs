@@ -55,6 +55,7 @@ public class TutorialController : MonoBehaviour
 		}
 		else if (Input.GetMouseButtonDown(0))
 		{
+			selectedObj = null;
 			Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			RaycastHit2D[] hit = Physics2D.RaycastAll(pos,Vector2.zero);
 			foreach(RaycastHit2D r in hit)

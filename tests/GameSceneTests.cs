@@ -69,8 +69,9 @@ public class GameSceneTests
 			Assert.Contains("levelText \"Level: 2\"", run.screen);
 			Assert.Contains("passedText \"Passed: 2\"", run.screen);
 		}
-		using (Run run = play(6, ("com.pipes.connects.curr_6_str", 10), ("com.pipes.connects.passed_6_str", 10))) {
-			Assert.Contains("levelText \"Level: 10\"", run.screen);
+		using (Run run = play(6, ("com.pipes.connects.curr_6_str", 9), ("com.pipes.connects.passed_6_str", 9))) {
+			run.solve(GameFactory.gameStrings6x6[9]);
+			Assert.Contains("levelText \"Level: 10\"", run.run("tap nextBt"));
 			run.solve(GameFactory.gameStrings6x6[10]);
 			Assert.Contains("levelText \"Level: 1\"", run.run("tap nextBt"));
 		}

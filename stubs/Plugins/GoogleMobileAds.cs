@@ -63,5 +63,11 @@ namespace GoogleMobileAds.Api
 			Debug.Log("Ad: interstitial " + adUnitId + " shown");
 			if (AdClosed != null) AdClosed(this, EventArgs.Empty);
 		}
+
+		public void Destroy()
+		{
+			loaded = false;
+			Debug.Log("Ad: interstitial " + adUnitId + " destroyed");
+		}
 	}
 }
