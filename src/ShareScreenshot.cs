@@ -9,10 +9,10 @@ public class ShareScreenshot{
 		// The capture is written to persistentDataPath, the same folder the path below points at.
 		// It may not be finished within this frame, so the old file is removed first and the share
 		// waits for the new one.
-		System.IO.File.Delete(Application.persistentDataPath + "/Screenshot.jpg");
+		string screenShotUrl = Application.persistentDataPath + "/Screenshot.jpg";
+		System.IO.File.Delete(screenShotUrl);
 		Application.CaptureScreenshot("Screenshot.jpg");
 
-		string screenShotUrl = Application.persistentDataPath + "/Screenshot.jpg";
 		while (!System.IO.File.Exists(screenShotUrl)) yield return null;
 		Debug.Log(screenShotUrl);
 
