@@ -47,7 +47,7 @@ public class AdmobUtils
       {
         showInterstitial();
       }
-      catch (Exception ex)
+      catch (Exception)
       {}
     }
     else

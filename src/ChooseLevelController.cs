@@ -110,7 +110,7 @@ public class ChooseLevelController : MonoBehaviour
     {
       selectedObj = null;
       Vector3 v3 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-      RaycastHit2D[] hit = Physics2D.RaycastAll((Vector2)v3, Vector2.zero);
+      RaycastHit2D[] hit = Physics2D.RaycastAll(v3, Vector2.zero);
 
       foreach (RaycastHit2D h in hit)
       {
@@ -139,7 +139,7 @@ public class ChooseLevelController : MonoBehaviour
       }
 
       Vector3 v3 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-      RaycastHit2D[] hit = Physics2D.RaycastAll((Vector2)v3, Vector2.zero);
+      RaycastHit2D[] hit = Physics2D.RaycastAll(v3, Vector2.zero);
 
       foreach (RaycastHit2D h in hit)
       {

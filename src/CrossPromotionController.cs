@@ -46,7 +46,7 @@ public class CrossPromotionController : MonoBehaviour
     {
       selectedObj = null;
       Vector3 v3 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-      RaycastHit2D[] hit = Physics2D.RaycastAll((Vector2)v3, Vector2.zero);
+      RaycastHit2D[] hit = Physics2D.RaycastAll(v3, Vector2.zero);
 
       foreach (RaycastHit2D h in hit)
       {
@@ -69,7 +69,7 @@ public class CrossPromotionController : MonoBehaviour
       icon3.transform.localScale = iconScl3;
 
       Vector3 v3 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-      RaycastHit2D[] hit = Physics2D.RaycastAll((Vector2)v3, Vector2.zero);
+      RaycastHit2D[] hit = Physics2D.RaycastAll(v3, Vector2.zero);
 
       foreach (RaycastHit2D h in hit)
       {

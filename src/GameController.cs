@@ -447,7 +447,7 @@ public class GameController : MonoBehaviour
         float width = height / Screen.height * Screen.width;
         // On wider screens (about 3:4 or wider) the board uses 85% of the width to leave room
         // beside it.
-        if (((float)Screen.width + 1) / (float)Screen.height >= (0.75f))
+        if (((float)Screen.width + 1) / Screen.height >= (0.75f))
         {
             width = width * 0.85f;
         }
@@ -455,8 +455,8 @@ public class GameController : MonoBehaviour
         // assumed square.
         tileScale = (width * 0.9f) / (prefabWidth * gameModel.row);
         tilePrefab.transform.localScale = new Vector3(tileScale, tileScale, 1.0f);
-        tileSize = width * 0.9f / (float)gameModel.row;
-        tileBound = ((float)gameModel.row * tileSize) / 2.0f;
+        tileSize = width * 0.9f / gameModel.row;
+        tileBound = (gameModel.row * tileSize) / 2.0f;
     }
 
     private void initBoard()

@@ -74,8 +74,7 @@ public class GameFactory
 			// Tile code digits: hundreds and above are type, tens are status, units are direction;
 			// e.g. 1013 gives type 10, status 1, direction 3.
 			int dir = xs[i] % 10;
-			int tmp = xs[i] % 100;
-			int stat = tmp / 10;
+			int stat = xs[i] % 100 / 10;
 			int type = xs[i] / 100;
 			TileModel tileModel = new TileModel(type, dir, stat);
 			tileModel.i = row;

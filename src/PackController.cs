@@ -41,7 +41,7 @@ public class PackController : MonoBehaviour
     {
       selectedObj = null;
       Vector3 v3 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-      RaycastHit2D[] hit = Physics2D.RaycastAll((Vector2)v3, Vector2.zero);
+      RaycastHit2D[] hit = Physics2D.RaycastAll(v3, Vector2.zero);
 
       foreach (RaycastHit2D h in hit)
       {
@@ -67,7 +67,7 @@ public class PackController : MonoBehaviour
       }
 
       Vector3 v3 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-      RaycastHit2D[] hit = Physics2D.RaycastAll((Vector2)v3, Vector2.zero);
+      RaycastHit2D[] hit = Physics2D.RaycastAll(v3, Vector2.zero);
 
       foreach (RaycastHit2D h in hit)
       {
