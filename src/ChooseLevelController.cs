@@ -159,7 +159,7 @@ public class ChooseLevelController : MonoBehaviour
           }
           else if (h.collider.gameObject == previewBt && selectedObj == previewBt)
           {
-            onePreviewClick();
+            onPreviewClick();
           }
           else 
           {
@@ -198,7 +198,7 @@ public class ChooseLevelController : MonoBehaviour
     StartCoroutine(MoveObject(board, board.transform.localPosition, target, 0.2f)); 
   }
 
-  void onePreviewClick()
+  void onPreviewClick()
   {
     Settings.playSound(buttonClick);
     currentPage --;

@@ -616,26 +616,26 @@ public class GameController : MonoBehaviour
 
     private void updateTexts()
     {
-        int currentLevel5 = GameParams.currentLevel5;
+        int currentLevel = GameParams.currentLevel5;
         // Each pack keeps its own level counter; packs other than 6 to 9 show the 5x5 counter.
         if (GameParams.currentPack == 6)
         {
-            currentLevel5 = GameParams.currentLevel6;
+            currentLevel = GameParams.currentLevel6;
         }
         else if (GameParams.currentPack == 7)
         {
-            currentLevel5 = GameParams.currentLevel7;
+            currentLevel = GameParams.currentLevel7;
         }
         else if (GameParams.currentPack == 8)
         {
-            currentLevel5 = GameParams.currentLevel8;
+            currentLevel = GameParams.currentLevel8;
         }
         else if (GameParams.currentPack == 9)
         {
-            currentLevel5 = GameParams.currentLevel9;
+            currentLevel = GameParams.currentLevel9;
         }
 
-        levelText.GetComponent<TextMesh>().text = "Level: " + currentLevel5;
+        levelText.GetComponent<TextMesh>().text = "Level: " + currentLevel;
         packText.GetComponent<TextMesh>().text = "Size: " + GameParams.currentPack + "x" + GameParams.currentPack;
     }
 

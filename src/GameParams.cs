@@ -173,30 +173,30 @@ public class GameParams
 		// Any pack other than 6 to 9 falls back to the 5x5 list and counters, so this never
 		// returns null.
 		List<string> gameStrs = GameFactory.gameStrings5x5;
-		int curPar = currentLevel5;
-		int pasPar = passedLevel5;
+		int currentLevel = currentLevel5;
+		int passedLevel = passedLevel5;
 		if (pack == 6) {
 			gameStrs = GameFactory.gameStrings6x6;
-			curPar = currentLevel6;
-			pasPar = passedLevel6;
+			currentLevel = currentLevel6;
+			passedLevel = passedLevel6;
 		}
 		else if (pack == 7) {
 			gameStrs = GameFactory.gameStrings7x7;
-			curPar = currentLevel7;
-			pasPar = passedLevel7;
+			currentLevel = currentLevel7;
+			passedLevel = passedLevel7;
 		}
 		else if (pack == 8) {
 			gameStrs = GameFactory.gameStrings8x8;
-			curPar = currentLevel8;
-			pasPar = passedLevel8;
+			currentLevel = currentLevel8;
+			passedLevel = passedLevel8;
 		}
 		else if (pack == 9) {
 			gameStrs = GameFactory.gameStrings9x9;
-			curPar = currentLevel9;
-			pasPar = passedLevel9;
+			currentLevel = currentLevel9;
+			passedLevel = passedLevel9;
 		}
 		// Returns { current, passed, Count - 1 }; with 102 strings the third value is 101.
-		return new int[3] { curPar, pasPar, gameStrs.Count - 1 };
+		return new int[3] { currentLevel, passedLevel, gameStrs.Count - 1 };
 	}
 
 	/// <summary>

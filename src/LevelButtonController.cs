@@ -13,7 +13,7 @@ public class LevelButtonController : MonoBehaviour {
 	/// <summary>
 	/// Dark grey (39/255 per channel) for locked levels.
 	/// </summary>
-	private static Color DISBLE_TEXT_COLOR = new Color (39f/255f, 39f/255f, 39f/255f);
+	private static Color DISABLE_TEXT_COLOR = new Color (39f/255f, 39f/255f, 39f/255f);
 	private static Color CURRENT_TEXT_COLOR = Color.white;
 	// Use this for initialization
 	void Start () {
@@ -38,7 +38,7 @@ public class LevelButtonController : MonoBehaviour {
 	/// </summary>
 	public void setDisable() {
 		GetComponent<SpriteRenderer> ().sprite = disableBtSpr;
-		text.GetComponent<TextMesh> ().color = DISBLE_TEXT_COLOR;
+		text.GetComponent<TextMesh> ().color = DISABLE_TEXT_COLOR;
 		// Turns the collider off so 2D raycasts stop hitting the button. setCurrentLevel does not
 		// turn it back on.
 		collider2D.enabled = false;

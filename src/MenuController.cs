@@ -255,26 +255,26 @@ public class MenuController : MonoBehaviour {
 	/// </summary>
 	private void updateLevelTexts()
 	{
-		int curPar = GameParams.currentLevel5;
-		int pasPar = GameParams.passedLevel5;
+		int currentLevel = GameParams.currentLevel5;
+		int passedLevel = GameParams.passedLevel5;
 		if (GameParams.currentPack ==6) {
-			curPar = GameParams.currentLevel6;
-			pasPar = GameParams.passedLevel6;
+			currentLevel = GameParams.currentLevel6;
+			passedLevel = GameParams.passedLevel6;
 		}
 		else if (GameParams.currentPack == 7) {
-			curPar = GameParams.currentLevel7;
-			pasPar = GameParams.passedLevel7;
+			currentLevel = GameParams.currentLevel7;
+			passedLevel = GameParams.passedLevel7;
 		}
 		else if (GameParams.currentPack == 8) {
-			curPar = GameParams.currentLevel8;
-			pasPar = GameParams.passedLevel8;
+			currentLevel = GameParams.currentLevel8;
+			passedLevel = GameParams.passedLevel8;
 		}
 		else if (GameParams.currentPack == 9) {
-			curPar = GameParams.currentLevel9;
-			pasPar = GameParams.passedLevel9;
+			currentLevel = GameParams.currentLevel9;
+			passedLevel = GameParams.passedLevel9;
 		}
-		levelText.GetComponent<TextMesh> ().text = "Level: " + curPar;
-		passedText.GetComponent<TextMesh> ().text = "Passed: " + pasPar;
+		levelText.GetComponent<TextMesh> ().text = "Level: " + currentLevel;
+		passedText.GetComponent<TextMesh> ().text = "Passed: " + passedLevel;
 		packText.GetComponent<TextMesh> ().text = "Size: " + GameParams.currentPack + "x" + GameParams.currentPack;
 	}
 

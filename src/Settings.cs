@@ -175,9 +175,9 @@ public class Settings{
 
 	public static void SaveFbList(){
 		//convert list to array
-		string test = string.Join("|", fbList.ToArray());
-		Debug.Log(test);
-		PlayerPrefs.SetString(FB_KEY, test);
+		string fbListText = string.Join("|", fbList.ToArray());
+		Debug.Log(fbListText);
+		PlayerPrefs.SetString(FB_KEY, fbListText);
 		PlayerPrefs.Save();
 	}
 
