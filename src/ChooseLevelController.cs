@@ -99,7 +99,7 @@ public class ChooseLevelController : MonoBehaviour
   
   void Update() 
   {
-    // При нажатии на Android-кнопку
+    // On the Android back button
     if (Input.GetKeyDown (KeyCode.Escape))
     {
       onBackClick();
@@ -227,10 +227,10 @@ public class ChooseLevelController : MonoBehaviour
     }
   }
 
-  // Переместить объект из source в target за время overTime
+  // Moves the object from source to target over overTime
   IEnumerator MoveObject(GameObject go, Vector3 source, Vector3 target, float overTime) 
   {
-    float startTime = Time.time; // Время, когда стартовала анимация
+    float startTime = Time.time; // When the animation started
 
     while (Time.time < startTime + overTime) 
     {

@@ -13,57 +13,57 @@ using UnityEngine;
 public class GameParams
 {
 	/// <summary>
-	/// The CUR r_5_ s.
+	/// PlayerPrefs key of the current 5x5 level.
 	/// </summary>
 	private static String CURR_5_STR = "com.pipes.connects.curr_5_str";
 
 	/// <summary>
-	/// The CUR r_6_ s.
+	/// PlayerPrefs key of the current 6x6 level.
 	/// </summary>
 	private static String CURR_6_STR = "com.pipes.connects.curr_6_str";
 
 	/// <summary>
-	/// The CUR r_7_ s.
+	/// PlayerPrefs key of the current 7x7 level.
 	/// </summary>
 	private static String CURR_7_STR = "com.pipes.connects.curr_7_str";
 
 	/// <summary>
-	/// The CUR r_8_ s.
+	/// PlayerPrefs key of the current 8x8 level.
 	/// </summary>
 	private static String CURR_8_STR = "com.pipes.connects.curr_8_str";
 
 	/// <summary>
-	/// The CUR r_9_ s.
+	/// PlayerPrefs key of the current 9x9 level.
 	/// </summary>
 	private static String CURR_9_STR = "com.pipes.connects.curr_9_str";
 
 	/// <summary>
-	/// The PASSE d_5_ s.
+	/// PlayerPrefs key of the furthest 5x5 level reached.
 	/// </summary>
 	private static String PASSED_5_STR = "com.pipes.connects.passed_5_str";
 
 	/// <summary>
-	/// The PASSE d_6_ s.
+	/// PlayerPrefs key of the furthest 6x6 level reached.
 	/// </summary>
 	private static String PASSED_6_STR = "com.pipes.connects.passed_6_str";
 
 	/// <summary>
-	/// The PASSE d_7_ s.
+	/// PlayerPrefs key of the furthest 7x7 level reached.
 	/// </summary>
 	private static String PASSED_7_STR = "com.pipes.connects.passed_7_str";
 
 	/// <summary>
-	/// The PASSE d_8_ s.
+	/// PlayerPrefs key of the furthest 8x8 level reached.
 	/// </summary>
 	private static String PASSED_8_STR = "com.pipes.connects.passed_8_str";
 
 	/// <summary>
-	/// The PASSE d_9_ s.
+	/// PlayerPrefs key of the furthest 9x9 level reached.
 	/// </summary>
 	private static String PASSED_9_STR = "com.pipes.connects.passed_9_str";
 
 	/// <summary>
-	/// The CUR r_ PACK.
+	/// PlayerPrefs key of the current pack.
 	/// </summary>
 	private static String CURR_PACK = "com.pipes.connects.curr_pack";
 	/// <summary>
@@ -200,7 +200,7 @@ public class GameParams
 	}
 
 	/// <summary>
-	/// Currents the game model.
+	/// Builds the game model of the current level of the current pack.
 	/// </summary>
 	/// <returns>The game model.</returns>
 	public static GameModel currentGameModel()
@@ -224,7 +224,7 @@ public class GameParams
 	}
 
 	/// <summary>
-	/// Nexts the level.
+	/// Moves the current pack on to its next level.
 	/// </summary>
 	public static void nextLevel()
 	{
@@ -383,9 +383,9 @@ public class GameParams
 	}
 
 	/// <summary>
-	/// Totals the passed level.
+	/// Sums the furthest levels of all packs.
 	/// </summary>
-	/// <returns>The passed level.</returns>
+	/// <returns>The total of the passed levels.</returns>
 	public static int TotalPassedLevel()
 	{
 		// Each counter starts at 1, so a fresh install reports 5, not 0.

@@ -34,7 +34,7 @@ public class LevelButtonController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Sets the disable.
+	/// Shows the button as locked.
 	/// </summary>
 	public void setDisable() {
 		GetComponent<SpriteRenderer> ().sprite = disableBtSpr;
@@ -45,7 +45,7 @@ public class LevelButtonController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Sets the current level.
+	/// Marks the button as the current level.
 	/// </summary>
 	public void setCurrentLevel() {
 		GetComponent<SpriteRenderer> ().sprite = currentBtSpr;

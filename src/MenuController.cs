@@ -341,7 +341,7 @@ public class MenuController : MonoBehaviour {
 
 	#region Alert
 	/// <summary>
-	/// Toasts the failed.
+	/// Shows the alert with a failure message in red.
 	/// </summary>
 	/// <param name="message">Message.</param>
 	private void ToastFailed(string message) {
@@ -351,7 +351,7 @@ public class MenuController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Toasts the success.
+	/// Shows the alert with a success message in green.
 	/// </summary>
 	/// <param name="message">Message.</param>
 	private void ToastSuccess(string message) {
@@ -460,7 +460,7 @@ public class MenuController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Invites the facebook.
+	/// Invites Facebook friends to the game.
 	/// </summary>
 	private void InviteFacebook()
 	{

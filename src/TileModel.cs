@@ -162,7 +162,7 @@ public class TileModel
 		return x;		
 	}
 	
-	// 角度切り替え
+	// Turns the tile one step.
 	public void rotate()
 	{
 		switch (this._type) {
